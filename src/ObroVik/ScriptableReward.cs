@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace ObroVik
@@ -19,5 +20,23 @@ namespace ObroVik
 		public Type type;
 		public int value;
 		public int chance;
+	}
+}
+
+namespace ObroVik
+{
+	[CreateAssetMenu(fileName = "RewardsData", menuName = "ObroVik/Rewards Data")]
+	public class ScriptableRewards : ScriptableObject
+	{
+		[SerializeField] public List<ScriptableReward> rewards = new List<ScriptableReward>();
+
+		/// <summary>
+		/// Picks a reward with odds proportional to its chance; a chance of 0 or less is never
+		/// picked, and null comes back when nothing can be.
+		/// </summary>
+		public ScriptableReward SelectReward()
+		{
+			return WeightedPick.Pick(rewards, r => r.chance);
+		}
 	}
 }

@@ -51,6 +51,27 @@ namespace ObroVik
         {
             return PlayerPrefs.GetString(name, defaultValue);
         }
+
+        public static void SetValue(string name, bool value)
+        {
+            SetBool(name, value);
+        }
+
+        public static bool GetValue(string name, bool defaultValue)
+        {
+            return GetBool(name, defaultValue);
+        }
+
+        public static void Save()
+        {
+            PlayerPrefs.Save();
+        }
+
+        public static void DeleteAll()
+        {
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Save();
+        }
         
     }
 }

@@ -54,7 +54,7 @@ namespace RenvoBex
                 {
                     //First run
 
-                    foreach (ScriptableSkin ss in skinsManager.skinsData.skins)
+                    foreach (ScriptableSkin ss in dataHolder.skinsData.skins)
                     {
                         // Children are matched by name, which is why clone names are stripped
                         // below.

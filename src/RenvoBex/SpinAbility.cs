@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using ObroVik;
 using TabTale;
-using Stores;
 
 namespace RenvoBex
 {

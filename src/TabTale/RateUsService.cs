@@ -1,9 +1,5 @@
 using UnityEngine;
 using System;
-using TabTale.Services.Context;
-using TabTale.Appslify;
-using TabTale.IAP;
-using TabTale.Services.Ads;
 
 namespace TabTale
 {

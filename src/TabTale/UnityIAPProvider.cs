@@ -2,6 +2,7 @@ using System;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using ObroVik;
 
 namespace TabTale
 {
