@@ -276,5 +276,41 @@ namespace Tests
             Assert.Equal(8, current.boostCostMagnet);
             Assert.Equal(80f, data.generalData.maxHealth);
         }
+        [Fact]
+        public void WaveTimerCountsOnlyThePlayedTimeAcrossTwoPauses()
+        {
+            GameObject wavePrefab = EngineHost.NewPrefab("Wave");
+            wavePrefab.AddComponent<EnemyWave>().waveTime = 1f;
+            GameObject point = new GameObject("Point");
+            point.transform.SetParent(wavePrefab.transform);
+            point.AddComponent<EnemySpawnPoint>().time = 100f;
+            data.levelsData.levels[0].waves.Add(Wave(wavePrefab, 1));
+
+            TTGameFlow flow = Add<TTGameFlow>("Flow");
+            EnemyManager enemies = Add<EnemyManager>("Enemies");
+            enemies.enemyWaveInterval = 0.05f;
+            enemies.firstWavePrefab = wavePrefab;
+            data.currentLevel = data.levelsData.levels[0];
+            Activate();
+
+            flow.EnterRun();
+            flow.StartRun();
+            EngineHost.Run(0.2f);
+            GameObject firstWave = enemies.activeWave;
+            Assert.NotNull(firstWave);
+
+            EngineHost.Run(0.2f);
+            flow.PauseRun();
+            EngineHost.Run(0.3f);
+            flow.ResumeRun();
+            EngineHost.Run(0.2f);
+            flow.PauseRun();
+            flow.ResumeRun();
+            EngineHost.Run(0.2f);
+            Assert.Same(firstWave, enemies.activeWave);
+
+            EngineHost.Run(0.6f);
+            Assert.NotSame(firstWave, enemies.activeWave);
+        }
     }
 }

@@ -131,8 +131,13 @@ namespace RenvoBex
             SetWaveTimer();
         }
 
+        /// <summary>
+        /// Restarts the stretch that the next PauseWaveTimer measures, so a second pause within one
+        /// wave does not count the first stretch again.
+        /// </summary>
         public void SetWaveTimer()
         {
+            waveStartTime = Time.time;
             Invoke("CreateNewEnemyWave", remainingTimeInWave);
         }
 

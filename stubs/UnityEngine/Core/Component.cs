@@ -55,7 +55,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool enabledField = true;
-        internal bool isOn;
+        internal bool running;
 
         public bool enabled
         {

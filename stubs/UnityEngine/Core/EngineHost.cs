@@ -92,7 +92,7 @@ namespace UnityEngine
                 Time.Advance(dt);
                 foreach (MonoBehaviour m in Running())
                 {
-                    if (m.isOn && !m.started)
+                    if (m.running && !m.started)
                     {
                         m.started = true;
                         Send(m, "Start", null);
@@ -142,7 +142,7 @@ namespace UnityEngine
                 if (!g.IsLive) continue;
                 foreach (Component c in g.components)
                 {
-                    if (c is MonoBehaviour m && m.isOn) list.Add(m);
+                    if (c is MonoBehaviour m && m.running) list.Add(m);
                 }
             }
             return list;
@@ -152,7 +152,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour m in list)
             {
-                if (m.isOn && m.started) Send(m, name, null);
+                if (m.running && m.started) Send(m, name, null);
             }
         }
 
@@ -164,7 +164,7 @@ namespace UnityEngine
             {
                 if (!list.Remove(p)) continue;
                 if (!clip) Send(p.target, p.method, null);
-                else if (((Animator)p.target).isOn) ((Animator)p.target).gameObject.SendMessage(p.method);
+                else if (((Animator)p.target).running) ((Animator)p.target).gameObject.SendMessage(p.method);
             }
         }
 
@@ -201,8 +201,8 @@ namespace UnityEngine
             if (c is Behaviour b)
             {
                 bool want = live && b.enabledField && !b.destroyed;
-                if (want == b.isOn) return;
-                b.isOn = want;
+                if (want == b.running) return;
+                b.running = want;
                 b.Switched(want);
                 if (b is MonoBehaviour) Send(b, want ? "OnEnable" : "OnDisable", null);
             }
@@ -260,9 +260,9 @@ namespace UnityEngine
 
         private static void SwitchOff(Component c)
         {
-            if (c is Behaviour b && b.isOn)
+            if (c is Behaviour b && b.running)
             {
-                b.isOn = false;
+                b.running = false;
                 b.Switched(false);
                 if (b is MonoBehaviour) Send(b, "OnDisable", null);
             }

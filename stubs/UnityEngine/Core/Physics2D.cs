@@ -79,7 +79,7 @@ namespace UnityEngine
                 if (!g.IsLive) continue;
                 foreach (Component c in g.components)
                 {
-                    if (c is Collider2D col && col.isOn)
+                    if (c is Collider2D col && col.running)
                     {
                         cols.Add(col);
                         shapes.Add(col.GetShape());
@@ -114,10 +114,10 @@ namespace UnityEngine
             for (int k = 0; k < 2; k++)
             {
                 Collider2D self = p[k], other = p[1 - k];
-                if (!self.isOn || !other.isOn) return;
+                if (!self.running || !other.running) return;
                 foreach (Component c in self.gameObject.components.ToArray())
                 {
-                    if (c is MonoBehaviour && self.isOn && other.isOn) EngineHost.Send(c, msg, other);
+                    if (c is MonoBehaviour && self.running && other.running) EngineHost.Send(c, msg, other);
                 }
             }
         }

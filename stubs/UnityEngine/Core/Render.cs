@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            if (isOn) Play(name);
+            if (running) Play(name);
         }
 
         public void SetFloat(string name, float value)
