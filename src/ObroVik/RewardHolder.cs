@@ -93,10 +93,12 @@ namespace ObroVik
         }
 
         /// <summary>
-        /// Also marks the reward collected, so a late touch in the same step pays nothing.
+        /// Also marks the reward collected, so a late touch in the same step pays nothing. Its
+        /// tweens stop, so a copy reused from the pool does not go on with the old flight.
         /// </summary>
         public void Deactivate()
         {
+            LeanTween.cancel(gameObject);
             isActive = false;
             isCollected = true;
             isMagnetized = false;

@@ -127,6 +127,7 @@ public static class LeanTween
     private static void Tick()
     {
         float dt = Time.deltaTime;
+        var finishedNow = new List<LTDescr>();
         // Tweens added by callbacks during this pass start on the next tick.
         foreach (LTDescr t in tweens.ToArray())
         {
@@ -163,15 +164,29 @@ public static class LeanTween
             float p = finished || t.time <= 0 ? 1f : t.elapsed / t.time;
             if (t.pingPong && t.leg % 2 == 1)
                 p = 1f - p;
-            Apply(t, t.Ease(p));
+            try
+            {
+                Apply(t, t.Ease(p));
+            }
+            catch (Exception e)
+            {
+                // A throwing update drops its tween and leaves the others running.
+                EngineHost.LogException(e);
+                t.done = true;
+            }
             if (finished && !t.done)
             {
                 t.done = true;
-                if (t.onComplete != null)
-                    t.onComplete();
+                finishedNow.Add(t);
             }
         }
         tweens.RemoveAll(t => t.done);
+        // Every tween takes this frame's value before any end callback runs.
+        foreach (LTDescr t in finishedNow)
+        {
+            if (t.onComplete != null)
+                t.onComplete();
+        }
     }
 
     private static void Begin(LTDescr t)
