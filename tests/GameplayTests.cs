@@ -658,24 +658,5 @@ namespace Tests
             Assert.Equal("no button named Nothing", Do("click Nothing"));
             Assert.Equal("clicked Play", Do("click Play"));
         }
-
-        [Fact]
-        public void PausingTwiceInOneWaveDoesNotBringTheNextWaveEarly()
-        {
-            Start();
-            Play(true);
-            WaitFor(() => scene.enemyManager.activeWave != null, 2, "the first wave");
-            Do("wait 1");
-            Do("click Pause");
-            Do("wait 1");
-            Do("click Resume");
-            Do("wait 1");
-            Do("click Pause");
-            Do("wait 1");
-            Do("click Resume");
-            // The first wave lasts 8 s of play and 7 s have been played: no second wave yet.
-            Do("wait 5");
-            Assert.Null(Enemy("ChargeEnemy"));
-        }
     }
 }

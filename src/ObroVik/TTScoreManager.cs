@@ -3,7 +3,7 @@ using System;
 namespace ObroVik
 {
     /// <summary>
-    /// The run's score. A run starts at 0; when it ends its score becomes PreviousScore.
+    /// The run's score. A run starts at 0; when it is left its score becomes PreviousScore.
     /// </summary>
     public class TTScoreManager : TTBehaviour
     {
@@ -23,12 +23,12 @@ namespace ObroVik
             Score = 0;
         }
 
-        public override void OnRunEnd()
+        public override void OnRunExit()
         {
             PreviousScore = Score;
         }
 
-        public override void OnRunExit() { }
+        public override void OnRunEnd() { }
         public override void OnRunStart() { }
         public override void OnRunPause() { }
         public override void OnRunResume() { }

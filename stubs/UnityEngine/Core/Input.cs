@@ -20,11 +20,6 @@ namespace UnityEngine
             get { return inFixed ? fixedDeltaTime : delta; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return unscaledDelta; }
-        }
-
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
         public static float timeScale { get; set; } = 1f;
@@ -68,7 +63,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }

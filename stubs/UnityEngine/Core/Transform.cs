@@ -145,16 +145,6 @@ namespace UnityEngine
             lr = lr * Quaternion.Euler(eulers);
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         // Name or "a/b/c" path below this transform; inactive children count.
         public Transform Find(string path)
         {
