@@ -257,8 +257,12 @@ namespace Tests
             Start();
             Play();
             GameObject bunker = WaitEnemy("BunkerEnemy");
-            WaitFor(() => ShieldUp(bunker), 4, "the shield");
+            // The player stands off until the shield is up, then steps into it.
             Vector3 b = bunker.transform.position, s = scene.spinner.transform.position;
+            DragTo(b + (s - b).normalized * 1.2f);
+            WaitFor(() => ShieldUp(bunker), 4, "the shield");
+            b = bunker.transform.position;
+            s = scene.spinner.transform.position;
             DragTo(b + (s - b).normalized * 0.85f);
             Do("wait 0.1");
             string screen = Screen();
