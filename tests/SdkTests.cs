@@ -113,7 +113,7 @@ namespace Tests
             GsdkSupport gsdk = Gsdk();
             gsdk.UpdateLeaderboard(40);
             gsdk.UpdateLeaderboard(25);
-            Assert.Equal(40, ((SocialService)gsdk.socialService).BestScore("LEADERBOARD_ID"));
+            Assert.Equal(40, ((SocialService)gsdk.socialService).BestScore(GPG.leaderboard_spinner_vs_monsters));
 
             gsdk.ShowInterstitial();
             gsdk.ShowInterstitial();

@@ -93,8 +93,8 @@ namespace ObroVik
         // Report score to the leaderboard
         public void UpdateLeaderboard(int score)
         {
-            // Reports the score to the leaderboard registered as "LEADERBOARD_ID".
-            socialService.SetPlayerScore("LEADERBOARD_ID", score);
+            // Reports the score to the game's leaderboard, configured on Google Play Games Services.
+            socialService.SetPlayerScore(GPG.leaderboard_spinner_vs_monsters, score);
         }
 
         //-------------------------------

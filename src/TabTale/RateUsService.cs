@@ -60,21 +60,28 @@ namespace TabTale
 		private void CheckLastAppVersionUpdatedByService()
 		{
 			var appVersionString = appInfoService.BundleVersion;
-			// "1.2.3" becomes 123. int.Parse throws if any other non-digit remains.
-			var appVersionInt = int.Parse(appVersionString.Replace(".",string.Empty));
+			// Compared part by part, so "1.3" is newer than "1.2.10". Version.Parse throws if a part
+			// is not a number.
+			var appVersion = Version.Parse(AtLeastTwoParts(appVersionString));
 
-			int rateUsVersionInt;
-			bool success = int.TryParse(rateUsStateModel.LastUpdateVersion.Replace(".",string.Empty),out rateUsVersionInt);
-			// On failure rateUsVersionInt is 0, so any positive app version counts as newer and
-			// the points reset.
+			Version rateUsVersion;
+			bool success = Version.TryParse(AtLeastTwoParts(rateUsStateModel.LastUpdateVersion),out rateUsVersion);
+			// On failure rateUsVersion is null, so any app version counts as newer and the points
+			// reset.
 			if (!success) {
 				Debug.LogWarning("[RateUsService] Warning - Could not parse last version updated by rate us service");
 			}
 			// Only a strictly greater version resets. An equal or lower one keeps the points.
-			if (appVersionInt > rateUsVersionInt) {
+			if (appVersion > rateUsVersion) {
 				rateUsStateModel.LastUpdateVersion = appVersionString;
 				rateUsStateModel.SatisfactionPoints = 0;
 			}
+		}
+
+		// A Version needs two parts at least: "2" reads as "2.0".
+		private static string AtLeastTwoParts(string version)
+		{
+			return version.Contains(".") ? version : version + ".0";
 		}
 
 		public void SetActive(bool active)
