@@ -137,7 +137,7 @@ namespace Tests
             Assert.Equal(3, levels.finalLevel.scoreToPass);
 
             score.AddScore(3);
-            Assert.Equal(3 + 4, levels.finalLevel.scoreToPass);
+            Assert.Equal(4, levels.finalLevel.scoreToPass);
             Assert.Equal(2 * 0.95f, levels.finalLevel.timeBetweenWavesMin, 4);
             Assert.Equal(1.1f, Time.timeScale, 4);
             Assert.Equal(3, assets[1].scoreToPass);

@@ -18,6 +18,8 @@ namespace Tests
     {
         readonly StringWriter console = new StringWriter();
         readonly TextWriter stdout = Console.Out;
+        readonly StringWriter errors = new StringWriter();
+        readonly TextWriter stderr = Console.Error;
         Scene scene;
         Commands commands;
 
@@ -32,6 +34,7 @@ namespace Tests
         public void Dispose()
         {
             Console.SetOut(stdout);
+            Console.SetError(stderr);
         }
 
         // A saved game from earlier runs of the program may hold coins.
@@ -426,13 +429,40 @@ namespace Tests
             Kill(WaitEnemy("SpearEnemy"));
             string s = Screen();
             Assert.Contains("score 6", s);
-            Assert.Contains("level final (pass at 3) | time scale 1.1", s);
+            Assert.Contains("level final (pass at 2) | time scale 1.1", s);
             Assert.Equal(TTGameFlow.State.LevelSwitch, scene.flow.state);
             Do("wait 0.3");
             Assert.Matches("background: BG5 [^;]*; BG\\d", Screen());
             WaitFor(() => scene.flow.state == TTGameFlow.State.Playing, 2, "the switch to end");
             Do("wait 0.1");
             Assert.Matches("background: BG[0-4] \\(0.00, 0.00\\) \\|", Screen());
+            // Left while the second slot is current: one centred background stays, and the next switch slides it out.
+            Do("click Exit");
+            Assert.Matches("background: BG\\d \\(0.00, 0.00\\) \\|", Screen());
+            Do("click Play");
+            Do("click Go");
+            scene.flow.StartSwitchLevel();
+            WaitFor(() => scene.flow.state == TTGameFlow.State.Playing, 3, "the next switch to end");
+            Do("wait 0.1");
+            Assert.Matches("background: BG\\d \\(0.00, 0.00\\) \\|", Screen());
+        }
+
+        [Fact]
+        public void ASceneLoadedAgainHandlesEachEventOnce()
+        {
+            Start(5);
+            foreach (GameObject root in scene.roots)
+                UnityEngine.Object.Destroy(root);
+            EngineHost.Frame();
+            Start();
+            Console.SetError(errors);
+            Do("click Fire");
+            Do("click Purchase");
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Animator>(), a => a.name == "ModelFire");
+            Play();
+            WaitFor(() => Printed.Contains("Sound: SpearHit"), 8, "a spear hit");
+            Assert.Equal(80, scene.player.Health);
+            Assert.Equal("", errors.ToString());
         }
 
         [Fact]

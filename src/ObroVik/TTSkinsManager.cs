@@ -154,6 +154,8 @@ namespace ObroVik
             // Selecting saves the choice and refreshes menu items, which makes a purchased skin
             // the active one at once.
             SelectSkin();
+            // Shown again as owned: the select button replaces the purchase button.
+            DisplaySkin(displayedSkinData.skinName);
 
             OnSkinUpdated();
             return true;

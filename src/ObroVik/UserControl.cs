@@ -20,8 +20,12 @@ public abstract class UserControl : TTBehaviour
 		if(Input.GetAxis("Horizontal") != 0) TouchMoveDist(Input.GetAxis("Horizontal")/10, 0);
 		if(Input.GetAxis("Vertical") != 0) TouchMoveDist(0, Input.GetAxis("Vertical")/10);
 		
-		// Touch handling needs exactly one finger; multi-touch frames are skipped entirely.
-		if (Input.touchCount != 1) {return;}
+		// Touch handling needs exactly one finger; multi-touch frames are skipped, but for the first
+		// finger lifting or being cancelled, which still stops the control.
+		if (Input.touchCount != 1) {
+			if (Input.touchCount > 1 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)) TouchStop();
+			return;
+		}
 		Touch touch = Input.GetTouch(0);
 		if (touch.phase == TouchPhase.Began) {
 			lp = touch.position;
@@ -39,7 +43,7 @@ public abstract class UserControl : TTBehaviour
 	        TouchMoveDist(dx, dy);
 			TouchMovePos(cp.x, cp.y);
 		}
-		else if (touch.phase == TouchPhase.Ended) {
+		else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 			cp = touch.position;
 			TouchStop();
 		}

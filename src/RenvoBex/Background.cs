@@ -186,10 +186,12 @@ namespace RenvoBex
         }
 
         /// <summary>
-        /// Spawns a fresh centred background into bg1 without destroying the current one.
+        /// Replaces the current background with a fresh centred one in bg1, which becomes current.
         /// </summary>
         public override void OnRunExit()
         {
+            Destroy(isCurrentBg1 ? bg1 : bg2);
+            isCurrentBg1 = true;
             SelectBackground(true);
         }
 

@@ -138,6 +138,8 @@ namespace RenvoBex
 
         float currentShieldPushMagnitude;
 
+        LTDescr shieldPushTween;
+
 
         public void SetShieldPush(GameObject other)
         {
@@ -154,8 +156,11 @@ namespace RenvoBex
              shieldPushVector = (transform.position - other.transform.position).normalized;
             
             // Tweens speed from shieldPushMaxspeed down to 0 over shieldPushTime, shaped by
-            // shieldPushCurve. Immunity lasts until the tween completes.
-            LeanTween.value(gameObject, UpdateShieldPush, shieldPushMaxspeed, 0, shieldPushTime)
+            // shieldPushCurve. Immunity lasts until the tween completes; a restart cancels the
+            // earlier push so the two do not stack.
+            if (shieldPushTween != null)
+                LeanTween.cancel(gameObject, shieldPushTween.uniqueId);
+            shieldPushTween = LeanTween.value(gameObject, UpdateShieldPush, shieldPushMaxspeed, 0, shieldPushTime)
                 .setEase(shieldPushCurve)
                 .setOnComplete(FinishShieldPush);
         }

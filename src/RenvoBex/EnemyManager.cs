@@ -28,6 +28,13 @@ namespace RenvoBex
             EnemyWave.EnemyBirth += EnemyWave_EnemyBirth;
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            EnemyCollideBehaviour.EnemyDeath -= EnemyCollideBehaviour_EnemyDeath;
+            EnemyWave.EnemyBirth -= EnemyWave_EnemyBirth;
+        }
+
         float waveStartTime;
 
         float remainingTimeInWave;

@@ -34,14 +34,24 @@ namespace RenvoBex
         void SetListeners()
         {
 
-            // These are static events, so the handlers stay attached for as long as the events
-            // exist, even after this object is gone.
+            // These are static events, so OnDestroy detaches the handlers again.
             CollisionReporter2D.TouchEnter2D += this.CollisionReporter2D_TouchEnter2D;
             CollisionReporter2D.TouchExit2D += this.CollisionReporter2D_TouchExit2D;
             CollisionReporter2D.TouchStay2D += this.CollisionReporter2D_TouchStay2D;
 
             EnemyCollideBehaviour.EnemyDeathParticles += this.EnemyCollideBehaviour_EnemyDeathParticles;
             EnemyCollideBehaviour.EnemyDustParticles += this.EnemyCollideBehaviour_EnemyDustParticles;
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            CollisionReporter2D.TouchEnter2D -= this.CollisionReporter2D_TouchEnter2D;
+            CollisionReporter2D.TouchExit2D -= this.CollisionReporter2D_TouchExit2D;
+            CollisionReporter2D.TouchStay2D -= this.CollisionReporter2D_TouchStay2D;
+
+            EnemyCollideBehaviour.EnemyDeathParticles -= this.EnemyCollideBehaviour_EnemyDeathParticles;
+            EnemyCollideBehaviour.EnemyDustParticles -= this.EnemyCollideBehaviour_EnemyDustParticles;
         }
 
         void EnemyCollideBehaviour_EnemyDustParticles(GameObject obj)

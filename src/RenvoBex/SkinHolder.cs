@@ -18,8 +18,14 @@ namespace RenvoBex
         void Awake()
         {
             base.Awake();
-            // A static event; the handler stays attached for as long as the event exists.
+            // A static event; OnDestroy detaches the handler again.
             TTSkinsManager.OnSkinUpdated += this.SkinUpdated;
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            TTSkinsManager.OnSkinUpdated -= this.SkinUpdated;
         }
 
         void OnEnable()

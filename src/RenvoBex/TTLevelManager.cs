@@ -53,8 +53,8 @@ namespace RenvoBex
                 {
                     //From this point the final level continues endlessly 
 
-                    //Increase score to pass
-                    finalLevel.scoreToPass += Mathf.CeilToInt(finalLevel.scoreToPass * 1.1f);
+                    //Increase score to pass by 10%
+                    finalLevel.scoreToPass = Mathf.CeilToInt(finalLevel.scoreToPass * 1.1f);
                     finalLevel.timeBetweenWavesMin *= 0.95f;
                     finalLevel.timeBetweenWavesMax *= 0.95f;
                     // Speeds up the whole game by 10% per pass; ResetLevelData restores it to 1.
@@ -65,6 +65,12 @@ namespace RenvoBex
 
                 enemyManager.levelIsWon = true;
             }
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            ObroVik.TTScoreManager.OnScoreUpdated -= ScoreUpdated;
         }
 
         void ResetLevelData()
