@@ -32,7 +32,7 @@ namespace Example
         public TTLevelManager levelManager;
         public EnemyManager enemyManager;
         public Background background;
-        public PM pm;
+        public PlayManager playManager;
         public PowerupManager powerups;
         public PsdkSupport psdk;
         public GsdkSupport gsdk;
@@ -79,7 +79,7 @@ namespace Example
             spinner = Root("Spinner");
             GameObject arena = Root("Arena"), wall = Root("Wall"), killer = Root("RewardKiller"), canvas = Root("Canvas"),
                 skinsGo = Root("SkinsManager"), debugGo = Root("DebugManager"), levelGo = Root("LevelManager"),
-                enemyGo = Root("EnemyManager"), bgGo = Root("Background"), pmGo = Root("PM"), powerGo = Root("PowerupManager"),
+                enemyGo = Root("EnemyManager"), bgGo = Root("Background"), playManagerGo = Root("PlayManager"), powerGo = Root("PowerupManager"),
                 statsGo = Root("StatisticsManager"), psdkGo = Root("Psdk"), tapGo = Root("TapControl"), gsdkGo = Root("Gsdk");
             sphere1 = Root("Sphere1");
             GameObject tweenGo = Root("TweenTest");
@@ -118,11 +118,11 @@ namespace Example
             levelManager.enemyManager = enemyManager;
 
             MakeBackground(bgGo);
-            pm = pmGo.AddComponent<PM>();
-            pm.deathParticles = p.death;
-            pm.dustParticles = p.dust;
-            pm.hitParticles = p.hit;
-            pm.reviveParticles = p.revive;
+            playManager = playManagerGo.AddComponent<PlayManager>();
+            playManager.deathParticles = p.death;
+            playManager.dustParticles = p.dust;
+            playManager.hitParticles = p.hit;
+            playManager.reviveParticles = p.revive;
             powerups = powerGo.AddComponent<PowerupManager>();
             statsGo.AddComponent<TTStatisticsManager>();
             psdk = psdkGo.AddComponent<PsdkSupport>();
@@ -532,7 +532,7 @@ namespace Example
             speedMeter.speedText = Label("Speed", dial, "100");
             speedMeter.bg = Img("Flash", dial);
             speedMeter.bg.color = new Color(1, 0, 0, 0);
-            pm.extraLifeIndicator = Label("ExtraLife", hud, "+1 life").gameObject;
+            playManager.extraLifeIndicator = Label("ExtraLife", hud, "+1 life").gameObject;
 
             GameObject lose = UI("LoseDialog", hud);
             GameObject reviveGo = UI("ReviveBar", lose);

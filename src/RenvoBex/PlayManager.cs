@@ -8,7 +8,7 @@ namespace RenvoBex
     /// shield pushes, spear and explosion damage, reward pickup, magnetising and reward removal.
     /// The first argument is always the reporting object, the second the object it touched.
     /// </summary>
-    public class PM : ObroVik.TTBehaviour
+    public class PlayManager : ObroVik.TTBehaviour
     {
 
         private SpinAbility spinAbility;
@@ -58,21 +58,21 @@ namespace RenvoBex
         {
             // Detached so the pooled effect stays where it was spawned and does not follow or
             // vanish with the enemy.
-            GameObject dp = SimplePool.Spawn(dustParticles, obj.transform.position, obj.transform.rotation);
-            dp.transform.SetParent(null);
+            GameObject particles = SimplePool.Spawn(dustParticles, obj.transform.position, obj.transform.rotation);
+            particles.transform.SetParent(null);
         }
 
         void EnemyCollideBehaviour_EnemyDeathParticles(GameObject obj)
         {
-            GameObject dp = SimplePool.Spawn(deathParticles, obj.transform.position, Quaternion.identity);
-            dp.transform.SetParent(null);
+            GameObject particles = SimplePool.Spawn(deathParticles, obj.transform.position, Quaternion.identity);
+            particles.transform.SetParent(null);
         }
 
         /// <summary>
         /// Runs every physics step while the contact lasts, so any damage here would repeat each
         /// step; only flesh hits, shield pushes and pickups are repeated here.
         /// </summary>
-        void CollisionReporter2D_TouchStay2D(GameObject arg1, GameObject arg2)
+        void CollisionReporter2D_TouchStay2D(GameObject reporter, GameObject other)
         {
 
             if (!IsPlaying())
@@ -82,74 +82,74 @@ namespace RenvoBex
 
             // Only the blade-shield pair is in the if/else chain below; a flesh hit is checked
             // separately and does not stop the reward check.
-            if (arg1.tag == "PlayerBlade")
+            if (reporter.tag == "PlayerBlade")
             {
 
-                if (arg2.tag == "EnemyFlesh")
+                if (other.tag == "EnemyFlesh")
                 {
-                    arg2.GetComponentInParent<EnemyCollideBehaviour>().EnemyHitByPlayer();
+                    other.GetComponentInParent<EnemyCollideBehaviour>().EnemyHitByPlayer();
                 }
 
-                if (arg2.tag == "EnemyShield")
+                if (other.tag == "EnemyShield")
                 {
 
                     // A shield can still report contact after it has been switched off during the
                     // same step, so inactive shields are skipped.
-                    if (arg2.gameObject.activeInHierarchy)
+                    if (other.gameObject.activeInHierarchy)
                     {
-                        arg2.GetComponentInParent<EnemyCollideBehaviour>().SetShieldPush(arg1);
+                        other.GetComponentInParent<EnemyCollideBehaviour>().SetShieldPush(reporter);
 
                     }
                 }
-                else if (arg2.tag == "RewardCoins" || arg2.tag == "RewardEnergy")
+                else if (other.tag == "RewardCoins" || other.tag == "RewardEnergy")
                 {
-                    this.TryToCollectReward(arg2);
+                    this.TryToCollectReward(other);
                 }
 
             }
-            else if (arg1.tag == "EnemyPersonalSpace")
+            else if (reporter.tag == "EnemyPersonalSpace")
             {
-                if (arg2.tag == "EnemyPersonalSpace")
+                if (other.tag == "EnemyPersonalSpace")
                 {
 
                     // Separates two enemies that overlap.
-                    arg1.GetComponentInParent<EnemyCollideBehaviour>().GivePersonalSpace(arg2);
+                    reporter.GetComponentInParent<EnemyCollideBehaviour>().GivePersonalSpace(other);
                 }
             }
-            else if (arg1.tag == "Magnet")
+            else if (reporter.tag == "Magnet")
             {
-                if (arg2.tag == "RewardCoins" || arg2.tag == "RewardEnergy")
+                if (other.tag == "RewardCoins" || other.tag == "RewardEnergy")
                 {
 
-                    arg2.GetComponent<RewardHolder>().Magnetize(arg1);
+                    other.GetComponent<RewardHolder>().Magnetize(reporter);
 
                 }
 
             }
-            else if (arg1.tag == "RewardKiller")
+            else if (reporter.tag == "RewardKiller")
             {
-                if (arg2.tag == "RewardCoins" || arg2.tag == "RewardEnergy")
+                if (other.tag == "RewardCoins" || other.tag == "RewardEnergy")
                 {
 
 
                     // A reward touching a RewardKiller zone is returned to the pool at once,
                     // whatever state it is in.
-                    arg2.GetComponent<RewardHolder>().Deactivate();
+                    other.GetComponent<RewardHolder>().Deactivate();
 
                 }
             }
         }
 
 
-        void CollisionReporter2D_TouchExit2D(GameObject arg1, GameObject arg2)
+        void CollisionReporter2D_TouchExit2D(GameObject reporter, GameObject other)
         {
 
             // Checked before the play-state guard so a spear can still leave a wall while play is
             // paused or over.
-            if (arg1.tag == "Spear" && arg2.tag == "Wall")
+            if (reporter.tag == "Spear" && other.tag == "Wall")
             {
 
-                arg1.GetComponent<ThrownSpearBehaviour>().OnExitWall();
+                reporter.GetComponent<ThrownSpearBehaviour>().OnExitWall();
             }
 
             if (!IsPlaying())
@@ -162,7 +162,7 @@ namespace RenvoBex
         /// Damage is applied only on first contact, so a blade resting against a shield or
         /// explosion is charged once per touch, not once per step.
         /// </summary>
-        void CollisionReporter2D_TouchEnter2D(GameObject arg1, GameObject arg2)
+        void CollisionReporter2D_TouchEnter2D(GameObject reporter, GameObject other)
         {
 
             if (!IsPlaying())
@@ -170,56 +170,56 @@ namespace RenvoBex
                 return;
             }
 
-            if (arg1.tag == "PlayerBlade")
+            if (reporter.tag == "PlayerBlade")
             {
 
-                if (arg2.tag == "EnemyFlesh")
+                if (other.tag == "EnemyFlesh")
                 {
-                    arg2.GetComponentInParent<EnemyCollideBehaviour>().EnemyHitByPlayer();
+                    other.GetComponentInParent<EnemyCollideBehaviour>().EnemyHitByPlayer();
                 }
-                else if (arg2.tag == "EnemyShield")
+                else if (other.tag == "EnemyShield")
                 {
 
-                    if (arg2.gameObject.activeInHierarchy)
+                    if (other.gameObject.activeInHierarchy)
                     {
-                        arg2.GetComponentInParent<EnemyCollideBehaviour>().SetShieldPush(arg1);
+                        other.GetComponentInParent<EnemyCollideBehaviour>().SetShieldPush(reporter);
 
                     }
 
                     PlaySound("DrawSpear");
-                    CreateHitParticles(arg1, arg2);
+                    CreateHitParticles(reporter, other);
                     // A shield hit still costs health even though the enemy is pushed back.
-                    spinAbility.DecreaseHealth(arg2.GetComponentInParent<EnemyCollideBehaviour>().shieldDamage);
+                    spinAbility.DecreaseHealth(other.GetComponentInParent<EnemyCollideBehaviour>().shieldDamage);
                 }
-                else if (arg2.tag == "RewardCoins" || arg2.tag == "RewardEnergy")
+                else if (other.tag == "RewardCoins" || other.tag == "RewardEnergy")
                 {
-                    this.TryToCollectReward(arg2);
+                    this.TryToCollectReward(other);
                 }
-                else if (arg2.tag == "Spear")
+                else if (other.tag == "Spear")
                 {
 
                     PlaySound("SpearHit");
 
-                    CreateHitParticles(arg1, arg2);
+                    CreateHitParticles(reporter, other);
                     // The spear is told about the hit before health is lowered, so its reaction
                     // does not depend on whether the player survives.
-                    arg2.GetComponent<ThrownSpearBehaviour>().OnHitPlayer();
-                    spinAbility.DecreaseHealth(arg2.GetComponent<ThrownSpearBehaviour>().spearDamage);
+                    other.GetComponent<ThrownSpearBehaviour>().OnHitPlayer();
+                    spinAbility.DecreaseHealth(other.GetComponent<ThrownSpearBehaviour>().spearDamage);
 
                 }
-                else if (arg2.tag == "Bomb")
+                else if (other.tag == "Bomb")
                 {
 
                     // A bomb does no direct damage here; it explodes, and its Explosion object
                     // then deals damage when it touches the blade.
-                    arg2.GetComponentInParent<ThrownBombBehaviour>().Explode();
+                    other.GetComponentInParent<ThrownBombBehaviour>().Explode();
 
                 }
-                else if (arg2.tag == "Explosion")
+                else if (other.tag == "Explosion")
                 {
 
-                    CreateHitParticles(arg1, arg2);
-                    spinAbility.DecreaseHealth(arg2.GetComponent<ExplosionBehaviour>().explosionDamage);
+                    CreateHitParticles(reporter, other);
+                    spinAbility.DecreaseHealth(other.GetComponent<ExplosionBehaviour>().explosionDamage);
                 }
 
                 // Checked after every blade contact, not only damaging ones. Health is clamped at
@@ -240,27 +240,27 @@ namespace RenvoBex
                         // The run is ended before the death animation starts, so later contacts
                         // are ignored by the IsPlaying guards.
                         gameFlow.EndRun();
-                        playerState.spinner.GetComponent<SpinAbility>().StartDeathAnimation(arg2);
+                        playerState.spinner.GetComponent<SpinAbility>().StartDeathAnimation(other);
                     }
                 }
 
             }
-            else if (arg1.tag == "Magnet")
+            else if (reporter.tag == "Magnet")
             {
-                if (arg2.tag == "RewardCoins" || arg2.tag == "RewardEnergy")
+                if (other.tag == "RewardCoins" || other.tag == "RewardEnergy")
                 {
 
-                    arg2.GetComponent<RewardHolder>().Magnetize(arg1);
+                    other.GetComponent<RewardHolder>().Magnetize(reporter);
 
                 }
 
             }
-            else if (arg1.tag == "RewardKiller")
+            else if (reporter.tag == "RewardKiller")
             {
-                if (arg2.tag == "RewardCoins" || arg2.tag == "RewardEnergy")
+                if (other.tag == "RewardCoins" || other.tag == "RewardEnergy")
                 {
 
-                    arg2.GetComponent<RewardHolder>().Deactivate();
+                    other.GetComponent<RewardHolder>().Deactivate();
 
                 }
             }
