@@ -32,7 +32,7 @@ namespace ObroVik
         public TabTale.IRateUsService rateUsService { get; set; }
 
         [Inject]
-        public TabTale.IBillingService IBillingService { get; set; }
+        public TabTale.IBillingService billingService { get; set; }
 
 
 
@@ -114,7 +114,7 @@ namespace ObroVik
         // Restore purchases from store
         public void RestorePurchases()
         {
-            IBillingService.RestorePurchases();
+            billingService.RestorePurchases();
         }
 
         //----------------------------------

@@ -9,8 +9,8 @@ public abstract class UserControl : TTBehaviour
 	protected abstract void TouchMovePos(float x, float y);
 	protected abstract void TouchStop();
 		
-	private Vector3 lp;
-	private Vector3 cp;
+	private Vector3 lastPosition;
+	private Vector3 currentPosition;
 		
 	protected void Update () {
 		if(Input.GetKeyDown(KeyCode.Space))	TouchStart();
@@ -28,23 +28,23 @@ public abstract class UserControl : TTBehaviour
 		}
 		Touch touch = Input.GetTouch(0);
 		if (touch.phase == TouchPhase.Began) {
-			lp = touch.position;
-			cp = touch.position;
+			lastPosition = touch.position;
+			currentPosition = touch.position;
 			TouchStart();
 		} 
 		else if (touch.phase == TouchPhase.Moved) {
-			cp = touch.position;	
-			float dx = (cp.x-lp.x);
-			float dy = (cp.y-lp.y);
+			currentPosition = touch.position;	
+			float dx = (currentPosition.x-lastPosition.x);
+			float dy = (currentPosition.y-lastPosition.y);
 			
-			// lp is moved to the current point so each call gets the change since the last frame,
-			// not since the touch began.
-			lp = cp;
+			// lastPosition is moved to the current point so each call gets the change since the last
+			// frame, not since the touch began.
+			lastPosition = currentPosition;
 	        TouchMoveDist(dx, dy);
-			TouchMovePos(cp.x, cp.y);
+			TouchMovePos(currentPosition.x, currentPosition.y);
 		}
 		else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
-			cp = touch.position;
+			currentPosition = touch.position;
 			TouchStop();
 		}
 	}

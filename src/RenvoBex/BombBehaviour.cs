@@ -135,10 +135,10 @@ namespace RenvoBex
             var go = SimplePool.Spawn(bombPrefab, mybomb.transform.position, mybomb.transform.rotation);
             // Detaches the bomb so it no longer follows this enemy's movement.
             go.transform.SetParent(null);
-            var b = go.GetComponent<ThrownBombBehaviour>();
-            b.bombDamage = bombDamage;
-            b.maxBombSpeed = maxbombSpeed;
-            b.ThrowBomb();
+            var thrownBomb = go.GetComponent<ThrownBombBehaviour>();
+            thrownBomb.bombDamage = bombDamage;
+            thrownBomb.maxBombSpeed = maxbombSpeed;
+            thrownBomb.ThrowBomb();
 
             mybomb.GetComponent<SpriteRenderer>().enabled = false;
             hasBomb = false;
@@ -150,14 +150,14 @@ namespace RenvoBex
 
         private void SetRetreat()
         {
-            yy = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, -advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, -advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ChooseAction);
         }
 
         private void SetAdvance()
         {
-            yy = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ChooseAction);
         }
 
         /// <summary>

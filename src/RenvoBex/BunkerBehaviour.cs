@@ -96,19 +96,19 @@ namespace RenvoBex
         {
             // A dummy value tween used only as a bunkerTime timer; because it is a tween, pause
             // and resume also apply to it.
-            yy = LeanTween.value(this.gameObject, UpdateBunker, 0.0f, 1.0f, bunkerTime).setOnComplete(DeactivateBunker);
+            actionTween = LeanTween.value(this.gameObject, UpdateBunker, 0.0f, 1.0f, bunkerTime).setOnComplete(DeactivateBunker);
         }
 
         private void RotateToChosen(float angle, float time)
         {
-            yy = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
-            yy.setEase(rotateCurve).setOnComplete(SetAdvance);
+            actionTween = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
+            actionTween.setEase(rotateCurve).setOnComplete(SetAdvance);
         }
 
         private void SetAdvance()
         {
-            yy = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ActivateBunker);
+            actionTween = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ActivateBunker);
         }
 
         private void UpdateSpeed(float speed)

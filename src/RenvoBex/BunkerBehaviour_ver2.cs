@@ -91,20 +91,20 @@ namespace RenvoBex
         private void SetBunkerTween()
         {
             // Uses the tween only as a pausable timer for bunkerTime.
-            yy = LeanTween.value(this.gameObject, UpdateBunker, 0.0f, 1.0f, bunkerTime).setOnComplete(DeactivateBunker);
+            actionTween = LeanTween.value(this.gameObject, UpdateBunker, 0.0f, 1.0f, bunkerTime).setOnComplete(DeactivateBunker);
         }
 
         private void RotateToChosen(float angle, float time)
         {
-            yy = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
-            yy.setEase(rotateCurve).setOnComplete(SetAdvance);
+            actionTween = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
+            actionTween.setEase(rotateCurve).setOnComplete(SetAdvance);
         }
 
         private void SetAdvance()
         {
-            yy = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
+            actionTween = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
             // When the advance finishes, the shield goes up again, closing the loop.
-            yy.setEase(advanceCurve).setOnComplete(ActivateBunker);
+            actionTween.setEase(advanceCurve).setOnComplete(ActivateBunker);
         }
 
         private void UpdateSpeed(float speed)

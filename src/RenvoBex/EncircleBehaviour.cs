@@ -63,28 +63,28 @@ namespace RenvoBex
 
         private void RotateToQuarry(float angle, float time)
         {
-            yy = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
-            yy.setEase(rotateCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
+            actionTween.setEase(rotateCurve).setOnComplete(ChooseAction);
         }
 
         private void SetSideWalk()
         {
             // Sweeps from -max to +max, so the strafe pushes one way and then the other, shaped by
             // sideWalkCurve.
-            yy = LeanTween.value(this.gameObject, UpdateSideSpeed, -sideWalkMaxSpeed, sideWalkMaxSpeed, sideWalkTime);
-            yy.setEase(sideWalkCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(this.gameObject, UpdateSideSpeed, -sideWalkMaxSpeed, sideWalkMaxSpeed, sideWalkTime);
+            actionTween.setEase(sideWalkCurve).setOnComplete(ChooseAction);
         }
 
         private void SetRetreat()
         {
-            yy = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, -advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, -advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ChooseAction);
         }
 
         private void SetAdvance()
         {
-            yy = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(this.gameObject, UpdateSpeed, 0.0f, advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ChooseAction);
         }
 
         private void UpdateSpeed(float speed)

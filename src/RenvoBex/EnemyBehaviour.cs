@@ -20,7 +20,7 @@ namespace RenvoBex
         public float startWaitTime = .5f;
         public float bumpWaitTime = .5f;
         bool initialized;
-        protected LTDescr yy;
+        protected LTDescr actionTween;
 
         /// <summary>
         /// Subscribes once only; OnEnable runs again on every reuse, and repeat subscriptions would
@@ -28,7 +28,7 @@ namespace RenvoBex
         /// </summary>
         private void Init()
         {
-            enemyAnimator.ThrowOver += EnemyAnimatorBehaviour_ThrowOver;
+            enemyAnimator.ThrowOver += EnemyAnimator_ThrowOver;
             enemyAnimator.ReloadOver += EnemyAnimator_ReloadOver;
             enemyAnimator.ArmorOver += EnemyAnimator_ArmorOver;
             quarry = TTBehaviour.playerState.spinner;
@@ -54,7 +54,7 @@ namespace RenvoBex
             PauseSelf();
         }
 
-        protected void EnemyAnimatorBehaviour_ThrowOver(GameObject obj)
+        protected void EnemyAnimator_ThrowOver(GameObject obj)
         {
             ReleaseItem();
         }
@@ -155,10 +155,9 @@ namespace RenvoBex
         /// Returns Euler angles in 0–360. Only z is used: 0 means the player is straight ahead
         /// along transform.up.
         /// </summary>
-        protected Vector3 GetRelativeAngle(GameObject q)
+        protected Vector3 GetRelativeAngle(GameObject target)
         {
-            var a = Quaternion.FromToRotation(transform.up, q.transform.position - transform.position).eulerAngles;
-            return a;
+            return Quaternion.FromToRotation(transform.up, target.transform.position - transform.position).eulerAngles;
         }
 
 

@@ -53,7 +53,7 @@ namespace RenvoBex
         void Init()
         {
             initialized = true;
-            GetComponent<ShadowAppearBehaviour>().ShadowOver += PursueBehaviourSimple_ShadowOver;
+            GetComponent<ShadowAppearBehaviour>().ShadowOver += ShadowAppearBehaviour_ShadowOver;
 
             enemyMover = GetComponent<EnemyMover>();
         }
@@ -63,7 +63,7 @@ namespace RenvoBex
             EnemyDustParticles(gameObject);
         }
 
-        void PursueBehaviourSimple_ShadowOver(GameObject obj)
+        void ShadowAppearBehaviour_ShadowOver(GameObject obj)
         {
             isActive = true;
         }
@@ -98,10 +98,10 @@ namespace RenvoBex
 
             // The reward generator is placed at the enemy position before despawning, since the
             // enemy's transform is reused afterwards.
-            var go = Instantiate(rewardGeneratorPrefab, transform.position, Quaternion.identity) as RewardGenerator;
+            var rewardGenerator = Instantiate(rewardGeneratorPrefab, transform.position, Quaternion.identity);
             SimplePool.Despawn(gameObject);
 
-            go.Activate(lootAmount);
+            rewardGenerator.Activate(lootAmount);
 
         }
 

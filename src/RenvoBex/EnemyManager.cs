@@ -99,15 +99,15 @@ namespace RenvoBex
             // trigger.
             CancelInvoke();
             var wavePrefab = dataHolder.currentLevel.GetNewEnemyWavePrefab();
-            var ittr = 0;
+            var retries = 0;
             if (wavePrefab == null)
             {
                 Debug.LogError("CreateNewEnemyWave - wave missing from level");
             }
             // Retries up to 10 more times before falling back to firstWavePrefab.
-            while (wavePrefab == null && ittr < 10)
+            while (wavePrefab == null && retries < 10)
             {
-                ittr ++;
+                retries ++;
                 wavePrefab = dataHolder.currentLevel.GetNewEnemyWavePrefab();
 
             }

@@ -170,12 +170,12 @@ namespace RenvoBex
 
             spearInst.transform.SetParent(null);
 
-            ThrownSpearBehaviour tsb = spearInst.GetComponent<ThrownSpearBehaviour>();
-            tsb.spearDamage = spearDamage;
-            tsb.maxSpearSpeed = maxSpearSpeed;
-            tsb.minSpearSpeed = minSpearSpeed;
+            ThrownSpearBehaviour thrownSpear = spearInst.GetComponent<ThrownSpearBehaviour>();
+            thrownSpear.spearDamage = spearDamage;
+            thrownSpear.maxSpearSpeed = maxSpearSpeed;
+            thrownSpear.minSpearSpeed = minSpearSpeed;
 
-            tsb.ThrowSpear();
+            thrownSpear.ThrowSpear();
 
             hasSpear = false;
 
@@ -191,16 +191,16 @@ namespace RenvoBex
 
             // The speed on the curve is added to the velocity on every tween update rather than
             // set, so the push builds up over advanceTime.
-            yy = LeanTween.value(gameObject, UpdateSpeed, 0, -advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(gameObject, UpdateSpeed, 0, -advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ChooseAction);
 
         }
 
         void SetAdvance()
         {
 
-            yy = LeanTween.value(gameObject, UpdateSpeed, 0, advanceMaxSpeed, advanceTime);
-            yy.setEase(advanceCurve).setOnComplete(ChooseAction);
+            actionTween = LeanTween.value(gameObject, UpdateSpeed, 0, advanceMaxSpeed, advanceTime);
+            actionTween.setEase(advanceCurve).setOnComplete(ChooseAction);
         }
 
         void UpdateSpeed(float speed)

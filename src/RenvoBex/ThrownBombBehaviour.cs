@@ -83,10 +83,10 @@ namespace RenvoBex
             LeanTween.cancel(gameObject);
 
 
-            var ex = SimplePool.Spawn(explosionPrefab, transform.position,Quaternion.identity);
-            ex.GetComponent<ExplosionBehaviour>().explosionDamage = bombDamage;
+            var explosion = SimplePool.Spawn(explosionPrefab, transform.position,Quaternion.identity);
+            explosion.GetComponent<ExplosionBehaviour>().explosionDamage = bombDamage;
             // The explosion is detached so it survives this bomb being despawned.
-            ex.transform.SetParent(null);
+            explosion.transform.SetParent(null);
 
 
             bombArmed = false;
