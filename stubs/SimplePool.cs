@@ -30,7 +30,7 @@ public static class SimplePool
         GameObject obj = list.Find(c => !c.activeSelf);
         if (obj == null)
         {
-            obj = UnityEngine.Object.Instantiate(prefab, pos, rot) as GameObject;
+            obj = UnityEngine.Object.Instantiate(prefab, pos, rot);
             list.Add(obj);
             pooled.Add(obj);
             totalObjects++;

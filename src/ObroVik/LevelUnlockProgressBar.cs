@@ -105,7 +105,7 @@ namespace ObroVik
             
             text.text = value.ToString() + "/" + total.ToString();
             // Example: 4 of 10 gives a fill of 0.4; total must not be 0.
-            bar.fillAmount = (float)value / (float)total;
+            bar.fillAmount = (float)value / total;
         }
 
         public void FixedUpdate()

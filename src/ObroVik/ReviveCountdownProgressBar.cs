@@ -99,7 +99,7 @@ namespace ObroVik
             Time.timeScale = 1; 
             // Wall-clock time is used, so the countdown does not depend on the time scale.
             timeStart       = System.DateTime.Now;
-            timeEnd         = timeStart.AddSeconds( (double)counterSeconds );
+            timeEnd         = timeStart.AddSeconds( counterSeconds );
             rotateZ = 0;
         }
 
@@ -125,7 +125,7 @@ namespace ObroVik
             }
 
             // Example: 2.5 s left gives (500 + 2000) / 5000 = 0.5.
-            float valueProg = ( (float)timeLeft.Milliseconds + (float)timeLeft.Seconds*1000.0f )/ counterMiliseconds;
+            float valueProg = ( timeLeft.Milliseconds + timeLeft.Seconds*1000.0f )/ counterMiliseconds;
 
             // Update text clock if required
             //----------------------------------
@@ -133,15 +133,14 @@ namespace ObroVik
             {
                 // Whole seconds plus one are shown, so 4.2 s left displays "5" and 0.3 s displays
                 // "1".
-                timeLeftText.text = Mathf.Ceil( (float)timeLeft.Seconds + 1.0f ).ToString();
+                timeLeftText.text = Mathf.Ceil( timeLeft.Seconds + 1.0f ).ToString();
                 lastSeconds       = timeLeft.Seconds;
 
             }
             
             // Rotate spinner around
             //----------------------------------
-            float wasteRot       = ( 720.0f * valueProg ) * Time.fixedDeltaTime;
-            rotateZ += wasteRot;
+            rotateZ += ( 720.0f * valueProg ) * Time.fixedDeltaTime;
             Vector3 rot          = spinnerCenter.transform.localEulerAngles;
             spinnerCenter.transform.localEulerAngles = new Vector3( rot.x, rot.y, rotateZ );
 

@@ -38,8 +38,7 @@ namespace ObroVik
 
 			// Spins at 45 degrees per second in the negative direction, e.g. 0.9 degrees at a 0.02
 			// s fixed step.
-			float ry = -45f*Time.fixedDeltaTime;
-			rotateY += ry;
+			rotateY += -45f*Time.fixedDeltaTime;
 
 			Vector3 v = target.transform.localEulerAngles;
 

@@ -79,7 +79,7 @@ namespace ObroVik
 
                 // Menu items are named after the skin so they can be found again by name in
                 // DisplaySkin and SelectSkin.
-                GameObject menuSkinItem = Instantiate(menuSkinItemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject menuSkinItem = Instantiate(menuSkinItemPrefab, Vector3.zero, Quaternion.identity);
                 menuSkinItem.name = skin.skinName;
                 menuSkinItem.transform.SetParent(menuSkinsContent.transform);
                 menuSkinItem.GetComponent<SkinItemUpdater>().SetData(skin, selectedSkin);

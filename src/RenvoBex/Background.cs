@@ -106,15 +106,15 @@ namespace RenvoBex
             // not current.
             if (isFirstTime)
             {
-                bg1 = Instantiate(backgroundPrefabs[selectedIndex], Vector3.zero , Quaternion.identity) as GameObject;
+                bg1 = Instantiate(backgroundPrefabs[selectedIndex], Vector3.zero , Quaternion.identity);
             }
             else if (isCurrentBg1)
             {
-                bg2 = Instantiate(backgroundPrefabs[selectedIndex], nextPosition, Quaternion.identity) as GameObject;
+                bg2 = Instantiate(backgroundPrefabs[selectedIndex], nextPosition, Quaternion.identity);
             }
             else
             {
-                bg1 = Instantiate(backgroundPrefabs[selectedIndex], nextPosition, Quaternion.identity) as GameObject;
+                bg1 = Instantiate(backgroundPrefabs[selectedIndex], nextPosition, Quaternion.identity);
             }
 
             // Parents whichever object was just created: bg1 on first use or when bg2 is current,

@@ -96,8 +96,7 @@ namespace RenvoBex
 
         private void RotateToQuarry(float angle, float time)
         {
-            var t = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
-            t.setEase(rotateCurve).setOnComplete(ChooseAction);
+            LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time).setEase(rotateCurve).setOnComplete(ChooseAction);
         }
 
         public void StartThrowAnimation()

@@ -63,10 +63,10 @@ namespace RenvoBex
 
         void StartAppearTween()
         {
-            LTDescr tween = LeanTween.scale(shadow.gameObject, Vector3.one, appearTime).setEase(appearEase).setOnComplete(EndAppearTween);
+            LeanTween.scale(shadow.gameObject, Vector3.one, appearTime).setEase(appearEase).setOnComplete(EndAppearTween);
 
             // Fades in to 0.8 alpha over the same time and curve as the scale.
-            LTDescr tweenAlpha = LeanTween.value(shadow.gameObject, UpdateAlpha, 0, 0.8f, appearTime).setEase(appearEase);
+            LeanTween.value(shadow.gameObject, UpdateAlpha, 0, 0.8f, appearTime).setEase(appearEase);
         }
 
         void UpdateAlpha(float a)

@@ -77,7 +77,7 @@ namespace RenvoBex
                 // child back on.
                 if (!this.transform.FindChild(toSpawnName))
                 {
-                    GameObject go = Instantiate(toSpawn, transform.position, Quaternion.identity) as GameObject;
+                    GameObject go = Instantiate(toSpawn, transform.position, Quaternion.identity);
                     go.transform.SetParent(this.transform, false);
                     // Names the child exactly as the prefab so the name lookups here find it.
                     go.name = go.name.Replace("(Clone)", string.Empty);

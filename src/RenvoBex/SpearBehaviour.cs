@@ -122,9 +122,8 @@ namespace RenvoBex
         void RotateToQuarry(float angle, float time)
         {
 
-            LTDescr tween = LeanTween.rotateAround(gameObject, new Vector3(0, 0, 1), angle, time);
             // When the turn ends, the next action is chosen again, making a steady decision loop.
-            tween.setEase(rotateCurve).setOnComplete(ChooseAction);
+            LeanTween.rotateAround(gameObject, new Vector3(0, 0, 1), angle, time).setEase(rotateCurve).setOnComplete(ChooseAction);
 
         }
 

@@ -44,7 +44,7 @@ namespace RenvoBex
             bombActive = true;
             // Speed eases from maxBombSpeed down to 0 over BombThrownTime; the fuse is armed only
             // after the bomb stops.
-            var spearTween = LeanTween.value(gameObject, UpdateBombSpeed, maxBombSpeed, 0, BombThrownTime)
+            LeanTween.value(gameObject, UpdateBombSpeed, maxBombSpeed, 0, BombThrownTime)
                 .setEase(bombThrowTime).setOnComplete(ArmBomb);
 
         }

@@ -31,7 +31,7 @@ namespace RenvoBex
             spearActive = true;
             // The tween only sets the speed; after it ends the spear keeps moving at
             // minSpearSpeed.
-            var spearTween = LeanTween.value(gameObject, UpdateSpearSpeed, maxSpearSpeed, minSpearSpeed, spearChangeSpeedTime)
+            LeanTween.value(gameObject, UpdateSpearSpeed, maxSpearSpeed, minSpearSpeed, spearChangeSpeedTime)
                 .setEase(spearChangeSpeedtimeCurve);
         }
 
