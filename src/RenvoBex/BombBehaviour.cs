@@ -96,7 +96,7 @@ namespace RenvoBex
 
         private void RotateToQuarry(float angle, float time)
         {
-            LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time).setEase(rotateCurve).setOnComplete(ChooseAction);
+            LeanTween.rotateAround(this.gameObject, Vector3.forward, angle, time).setEase(rotateCurve).setOnComplete(ChooseAction);
         }
 
         public void StartThrowAnimation()

@@ -101,7 +101,7 @@ namespace RenvoBex
 
         private void RotateToChosen(float angle, float time)
         {
-            actionTween = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
+            actionTween = LeanTween.rotateAround(this.gameObject, Vector3.forward, angle, time);
             actionTween.setEase(rotateCurve).setOnComplete(SetAdvance);
         }
 

@@ -50,7 +50,7 @@ namespace RenvoBex
 
         private void RotateToQuarry(float angle, float time)
         {
-            tween = LeanTween.rotateAround(this.gameObject, new Vector3(0.0f, 0.0f, 1.0f), angle, time);
+            tween = LeanTween.rotateAround(this.gameObject, Vector3.forward, angle, time);
             tween.setEase(rotateCurve).setOnComplete(ChooseAction);
         }
 

@@ -123,7 +123,7 @@ namespace RenvoBex
         {
 
             // When the turn ends, the next action is chosen again, making a steady decision loop.
-            LeanTween.rotateAround(gameObject, new Vector3(0, 0, 1), angle, time).setEase(rotateCurve).setOnComplete(ChooseAction);
+            LeanTween.rotateAround(gameObject, Vector3.forward, angle, time).setEase(rotateCurve).setOnComplete(ChooseAction);
 
         }
 
