@@ -105,7 +105,7 @@ namespace Example
             touching = true;
             EngineHost.FeedTouch(TouchPhase.Began, ScreenPoint(finger));
             EngineHost.Frame();
-            return "finger down at " + P(finger);
+            return "finger down at " + Point(finger);
         }
 
         // The finger slides there in short steps, one a frame, so the spinner sweeps the way between.
@@ -122,7 +122,7 @@ namespace Example
                 EngineHost.FeedTouch(TouchPhase.Moved, ScreenPoint(finger));
                 EngineHost.Frame();
             }
-            return "finger at " + P(finger);
+            return "finger at " + Point(finger);
         }
 
         string Release()
@@ -132,7 +132,7 @@ namespace Example
             touching = false;
             EngineHost.FeedTouch(TouchPhase.Ended, ScreenPoint(finger));
             EngineHost.Frame();
-            return "finger up at " + P(finger);
+            return "finger up at " + Point(finger);
         }
 
         string Key(KeyCode key)
@@ -220,12 +220,12 @@ namespace Example
 
         // ---- the screen ----
 
-        static string P(Vector3 v)
+        static string Point(Vector3 v)
         {
             return "(" + v.x.ToString("0.00", CultureInfo.InvariantCulture) + ", " + v.y.ToString("0.00", CultureInfo.InvariantCulture) + ")";
         }
 
-        static string F(float v)
+        static string Number(float v)
         {
             return v.ToString("0.##", CultureInfo.InvariantCulture);
         }
@@ -242,15 +242,15 @@ namespace Example
             PlayerState player = scene.player;
             s.Append("state ").Append(scene.flow.state).Append(" | score ").Append(scene.score.Score)
                 .Append(" | previous ").Append(scene.score.PreviousScore).Append(" | coins ").Append(TTBehaviour.Coins)
-                .Append(" | health ").Append(F(player.Health)).Append('/').Append(F(data.currentGeneralData.maxHealth))
-                .Append(" | level ").Append(Level()).Append(" | time scale ").Append(F(Time.timeScale)).AppendLine();
+                .Append(" | health ").Append(Number(player.Health)).Append('/').Append(Number(data.currentGeneralData.maxHealth))
+                .Append(" | level ").Append(Level()).Append(" | time scale ").Append(Number(Time.timeScale)).AppendLine();
 
             Animator spin = scene.spinner.GetComponent<SpinAbility>().spinAnimator;
-            s.Append("spinner ").Append(P(scene.spinner.transform.position)).Append(" | model ")
+            s.Append("spinner ").Append(Point(scene.spinner.transform.position)).Append(" | model ")
                 .Append(spin == null ? "none" : Name(spin.gameObject)).Append(" | spin blend ")
-                .Append(spin == null ? "-" : F(spin.GetFloat("Speed"))).Append(" | magnet size ")
-                .Append(F(scene.magnet.transform.localScale.x)).Append(" | dial ").Append(F(scene.speedMeter.currentAngle))
-                .Append(" deg, flash ").Append(F(scene.speedMeter.bg.color.a)).AppendLine();
+                .Append(spin == null ? "-" : Number(spin.GetFloat("Speed"))).Append(" | magnet size ")
+                .Append(Number(scene.magnet.transform.localScale.x)).Append(" | dial ").Append(Number(scene.speedMeter.currentAngle))
+                .Append(" deg, flash ").Append(Number(scene.speedMeter.bg.color.a)).AppendLine();
 
             TTSkinsManager skins = scene.skins;
             s.Append("skin selected ").Append(skins.selectedSkinData == null ? "none" : skins.selectedSkinData.skinName)
@@ -276,21 +276,21 @@ namespace Example
                 Transform shield = body.Find("Shield");
                 if (shield != null && shield.gameObject.activeInHierarchy)
                     state += ", shield up";
-                list.Add(Name(e) + " " + P(e.transform.position) + " " + state);
+                list.Add(Name(e) + " " + Point(e.transform.position) + " " + state);
             }
             s.Append("enemies: ").Append(list.Count == 0 ? "none" : string.Join("; ", list)).AppendLine();
 
             list.Clear();
             foreach (ThrownSpearBehaviour t in UnityEngine.Object.FindObjectsOfType<ThrownSpearBehaviour>())
-                list.Add("spear " + P(t.transform.position));
+                list.Add("spear " + Point(t.transform.position));
             foreach (ThrownBombBehaviour t in UnityEngine.Object.FindObjectsOfType<ThrownBombBehaviour>())
-                list.Add("bomb " + P(t.transform.position));
+                list.Add("bomb " + Point(t.transform.position));
             foreach (ExplosionBehaviour t in UnityEngine.Object.FindObjectsOfType<ExplosionBehaviour>())
-                list.Add("explosion " + P(t.transform.position));
+                list.Add("explosion " + Point(t.transform.position));
             foreach (ParticleEffect t in UnityEngine.Object.FindObjectsOfType<ParticleEffect>())
             {
                 if (t.GetComponent<ExplosionBehaviour>() == null)
-                    list.Add(Name(t.gameObject) + " " + P(t.transform.position));
+                    list.Add(Name(t.gameObject) + " " + Point(t.transform.position));
             }
             s.Append("shots and effects: ").Append(list.Count == 0 ? "none" : string.Join("; ", list)).AppendLine();
 
@@ -300,7 +300,7 @@ namespace Example
                 string state = r.IsCollectible() ? "lying" : "not collectible";
                 if (!r.rewardImage.activeSelf)
                     state += ", blinked off";
-                list.Add(Name(r.gameObject) + " " + r.value + " " + P(r.transform.position) + " " + state);
+                list.Add(Name(r.gameObject) + " " + r.value + " " + Point(r.transform.position) + " " + state);
             }
             s.Append("rewards: ").Append(list.Count == 0 ? "none" : string.Join("; ", list)).AppendLine();
 
@@ -308,11 +308,11 @@ namespace Example
             foreach (Transform t in scene.background.transform)
             {
                 if (t.name.StartsWith("BG"))
-                    list.Add(Name(t.gameObject) + " " + P(t.position));
+                    list.Add(Name(t.gameObject) + " " + Point(t.position));
             }
             s.Append("background: ").Append(string.Join("; ", list)).Append(" | tween test ").Append(Name(scene.sphere1))
-                .Append(' ').Append(P(scene.sphere1.transform.position)).Append(" turned ")
-                .Append(F(scene.sphere1.transform.eulerAngles.z)).AppendLine();
+                .Append(' ').Append(Point(scene.sphere1.transform.position)).Append(" turned ")
+                .Append(Number(scene.sphere1.transform.eulerAngles.z)).AppendLine();
 
             GsdkSupport gsdk = scene.gsdk;
             s.Append("signed in ").Append(gsdk.socialService.IsAuthenticated ? "yes" : "no").Append(" | banner ")

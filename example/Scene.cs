@@ -79,8 +79,9 @@ namespace Example
             spinner = Root("Spinner");
             GameObject arena = Root("Arena"), wall = Root("Wall"), killer = Root("RewardKiller"), canvas = Root("Canvas"),
                 skinsGo = Root("SkinsManager"), debugGo = Root("DebugManager"), levelGo = Root("LevelManager"),
-                enemyGo = Root("EnemyManager"), bgGo = Root("Background"), playManagerGo = Root("PlayManager"), powerGo = Root("PowerupManager"),
-                statsGo = Root("StatisticsManager"), psdkGo = Root("Psdk"), tapGo = Root("TapControl"), gsdkGo = Root("Gsdk");
+                enemyGo = Root("EnemyManager"), bgGo = Root("Background"), playManagerGo = Root("PlayManager"),
+                powerGo = Root("PowerupManager"), statsGo = Root("StatisticsManager"), psdkGo = Root("Psdk"),
+                tapGo = Root("TapControl"), gsdkGo = Root("Gsdk");
             sphere1 = Root("Sphere1");
             GameObject tweenGo = Root("TweenTest");
 

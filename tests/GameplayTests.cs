@@ -61,7 +61,7 @@ namespace Tests
             get { return console.ToString(); }
         }
 
-        static string N(float v)
+        static string Number(float v)
         {
             return v.ToString("0.###", CultureInfo.InvariantCulture);
         }
@@ -118,7 +118,7 @@ namespace Tests
 
         void DragTo(Vector3 p)
         {
-            Do("drag " + N(p.x) + " " + N(p.y));
+            Do("drag " + Number(p.x) + " " + Number(p.y));
         }
 
         // The player chases the enemy with the spinner (never into a raised shield) until it dies.
@@ -483,7 +483,7 @@ namespace Tests
             Assert.Contains("health 20/20", s);
             Assert.Contains("enemies: none", s);
             Vector3 at = scene.spinner.transform.position;
-            Do("touch " + N(at.x) + " " + N(at.y));
+            Do("touch " + Number(at.x) + " " + Number(at.y));
             Do("drag 0 0");
             WaitFor(() => scene.flow.state == TTGameFlow.State.LoseDialog, 15, "a second death");
             int score = scene.score.Score;
